@@ -102,6 +102,15 @@ static int read_bmp(const char *file, int *width, int *height)
     return 0;
 }
 
+/* The index of a downloaded image's name, or imageCount when it was not downloaded. */
+static int find_image(Port *p, const char *name)
+{
+    int i;
+    for (i = 0; i < p->imageCount && strncmp(p->images[i], name, sizeof p->images[i]) != 0; i++)
+        ;
+    return i;
+}
+
 int Comm_OpenPort(int iPortType, void *pPortPara, int iParaLen, int iOpenType, const char *cDevInfoFileName)
 {
     char name[320];
@@ -238,7 +247,7 @@ int Prt_EnterLabelMode(int hPort, int iMode, int iLabelWidth, int iOffsetX, int 
 int Prt_LabelPrintSetting(int hPort, int iFieldType, void *pFieldPara, int iParaLen, int iReserved)
 {
     Port *p = port(hPort);
-    int width, height, i;
+    int width, height;
 
     if (p == NULL || !p->inLabel || pFieldPara == NULL)
         return -1;
@@ -307,9 +316,7 @@ int Prt_LabelPrintSetting(int hPort, int iFieldType, void *pFieldPara, int iPara
     }
     case 31: {
         PARA(DownLoadingImagePrintPara);
-        for (i = 0; i < p->imageCount && strncmp(p->images[i], s->cImageName, sizeof p->images[i]) != 0; i++)
-            ;
-        if (i == p->imageCount)
+        if (find_image(p, s->cImageName) == p->imageCount)
             return -1;
         text("cImageName", s->cImageName, sizeof s->cImageName);
         add(" iStartX=%d iStartY=%d iPointWidth=%d iPointHeight=%d", s->iStartX, s->iStartY, s->iPointWidth, s->iPointHeight);
@@ -390,8 +397,7 @@ int Ctrl_DownLoadImage(int hPort, const char *cImageName, int iImageType, int iS
 
     if (p == NULL || cImageName == NULL || cImageFileName == NULL || read_bmp(cImageFileName, &width, &height) != 0)
         return -1;
-    for (i = 0; i < p->imageCount && strncmp(p->images[i], cImageName, sizeof p->images[i]) != 0; i++)
-        ;
+    i = find_image(p, cImageName);
     if (i == MAX_IMAGES)
         return -1;
     if (i == p->imageCount)
