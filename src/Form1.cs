@@ -1672,7 +1672,7 @@ namespace BPLADLLDemo_CSharp
             Marshal.FreeHGlobal(pPara);
             if (iReturn != 0)
             {
-                cErrorInfo = "Error: Set MAXICode error";
+                cErrorInfo = "Error: Set QR error";
                 return 0;
             }
 
@@ -1978,7 +1978,7 @@ namespace BPLADLLDemo_CSharp
         /// </summary>
         private void button_open_Click(object sender, EventArgs e)
         {
-            if (m_hCom > 0 )
+            if (m_hCom >= 0 )
             {
                 textBox_Info.Text = "Info: Device port have opened.";
                 return;

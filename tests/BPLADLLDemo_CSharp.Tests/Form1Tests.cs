@@ -102,6 +102,19 @@ namespace BPLADLLDemo_CSharp.Tests
         }
 
         [Fact]
+        public void OpenDevicePort_WithCom1AlreadyOpenAsHandle0_KeepsThatConnection()
+        {
+            Assert.Equal(1, form.OpenComPort("COM1", 38400));
+            Assert.Equal(0, form.m_hCom);
+
+            Click("button_open_Click");
+
+            Assert.Equal("Info: Device port have opened.", Info);
+            Assert.Equal(0, form.m_hCom);
+            Assert.Single(Printed("COM1"));
+        }
+
+        [Fact]
         public void OpenDevicePort_Failing_ReportsErrorAndPortStaysClosed()
         {
             Environment.SetEnvironmentVariable("BPLADLL_PRINTER_DIR", Path.Combine(dir, "missing"));
